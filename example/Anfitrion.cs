@@ -31,7 +31,7 @@ public class Anfitrion
         foreach (World w in World.Todos) w.Volcar();
     }
 
-    /// <summary>Runs one command; every command but wait runs one frame after it.</summary>
+    /// <summary>Runs one command; every command but wait runs one frame after it (show prints what that frame leaves on screen).</summary>
     public void Ejecutar(string linea)
     {
         string[] p = linea.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
@@ -45,6 +45,12 @@ public class Anfitrion
         World w = p[0] == "1" ? J1 : p[0] == "2" ? J2 : null;
         if (w == null || p.Length < 2) World.Salida.WriteLine("unknown command");
         else if (w.Cerrado) World.Salida.WriteLine("[" + w.Nombre + "] the game has quit");
+        else if (p[1] == "show")
+        {
+            World.Tick();
+            w.Hacer(() => Mostrar(w, p.Length > 2 ? p[2] : null));
+            return;
+        }
         else w.Hacer(() => Orden(w, p));
         World.Tick();
     }
@@ -86,9 +92,6 @@ public class Anfitrion
             case "touch":
                 GameObject a = Visible(w, nombre), b = Visible(w, p[3]);
                 if (a != null && b != null) w.Tocar(a, b);
-                break;
-            case "show":
-                Mostrar(w, nombre);
                 break;
             default:
                 Debug.Log("unknown command " + p[1]);

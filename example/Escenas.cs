@@ -81,6 +81,13 @@ public static class Escenas
         Boton("startButton", null, m.EscenaJuego, m.HacerClick);
         Boton("exitButton", null, m.Salir, m.HacerClick);
         C<OnStartDelete>("EditorOnly");
+        SistemaDeEventos();
+    }
+
+    // The EventSystem that the editor adds beside a scene's first UI.
+    static void SistemaDeEventos()
+    {
+        C<EventSystem>("EventSystem").gameObject.AddComponent<StandaloneInputModule>();
     }
 
     static void MainMenu()
@@ -97,6 +104,7 @@ public static class Escenas
         m.mainMenuImageButton = Boton("mainMenuImageButton", null, m.pulsarMainMenu, m.HacerClick, m.SeleccionarBoton);
         m.howToPlayText = Texto("howToPlayText", "Select one of your pieces, click the pitch to send it, and hit the ball into the other goal.").gameObject;
         m.howToPlayText.AddComponent<IgnoreUiRaycastWhenInactive>();
+        SistemaDeEventos();
         C<EventSystemSpawner>("EventSystemSpawner");
     }
 
