@@ -217,7 +217,9 @@ namespace UnityEngine
             catch (Exception e)
             {
                 if (e is TargetInvocationException t) e = t.InnerException;
-                string donde = e.TargetSite == null ? "" : " (" + e.TargetSite.DeclaringType?.Name + "." + e.TargetSite.Name + ")";
+                MethodBase m = new System.Diagnostics.StackTrace(e).GetFrames().Select(f => f.GetMethod())
+                    .FirstOrDefault(x => x?.DeclaringType?.Namespace?.StartsWith("System") != true);
+                string donde = m == null ? "" : " (" + m.DeclaringType?.Name + "." + m.Name + ")";
                 Debug.LogError(e.GetType().Name + ": " + e.Message + donde);
             }
         }
