@@ -52,6 +52,8 @@ public class BallController_Real : MonoBehaviour
 
     private void OnCollisionEnter(Collision other)
     {
+        // The sound plays on every collision, including walls, goals and discs.
+        kick.Play();
 
         // Walls are matched by exact object name; renaming them in the scene disables these
         // pushes.
