@@ -21,7 +21,7 @@ namespace Photon.Realtime
 {
     public enum LobbyType { Default }
 
-    public enum DisconnectCause { None, DisconnectByClientLogic }
+    public enum DisconnectCause { DisconnectByClientLogic }
 
     public class TypedLobby
     {

@@ -62,14 +62,11 @@ namespace Photon.Pun
         }
     }
 
-    public class MonoBehaviourPun : MonoBehaviour
+    /// <summary>Callbacks arrive on the player's next frame at every enabled one of its world.</summary>
+    public class MonoBehaviourPunCallbacks : MonoBehaviour
     {
         public PhotonView photonView => GetComponent<PhotonView>();
-    }
 
-    /// <summary>Callbacks arrive on the player's next frame at every enabled one of its world.</summary>
-    public class MonoBehaviourPunCallbacks : MonoBehaviourPun
-    {
         public virtual void OnConnected() { }
         public virtual void OnDisconnected(DisconnectCause cause) { }
         public virtual void OnJoinedRoom() { }

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        public static void Destroy(Object o) => (o as GameObject ?? (o as Component)?.gameObject)?.Destruir();
+        public static void Destroy(Object o) => ((GameObject)o).Destruir();
 
         public static void DontDestroyOnLoad(Object o) => ((GameObject)o).persistente = true;
 
@@ -33,7 +33,6 @@ namespace UnityEngine
             mundo?.objetos.Add(this);
         }
 
-        public bool activeSelf => activo;
         public bool activeInHierarchy => activo && !destruido && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         /// <summary>Hides the object and its children; their behaviours get OnDisable, and OnEnable when shown again.</summary>
@@ -81,7 +80,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 

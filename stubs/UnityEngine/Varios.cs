@@ -22,7 +22,7 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
     }
 
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { Escape }
 
     /// <summary>One-frame input of the running world: the host presses, the frame's end clears.</summary>
     public static class Input
