@@ -27,7 +27,11 @@ public class Anfitrion
     {
         Anfitrion a = new Anfitrion();
         string linea;
-        while ((linea = Console.ReadLine()) != null) a.Ejecutar(linea);
+        while ((linea = Console.ReadLine()) != null)
+        {
+            try { a.Ejecutar(linea); }
+            catch (FormatException e) { World.Salida.WriteLine("bad command: " + e.Message); }
+        }
         foreach (World w in World.Todos) w.Volcar();
     }
 

@@ -64,7 +64,7 @@ namespace UnityEngine
         {
             World antes = Current;
             Current = this;
-            try { Proteger(a); } finally { Current = antes; }
+            try { a(); } finally { Current = antes; }
         }
 
         public void Frame()
