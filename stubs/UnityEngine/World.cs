@@ -98,7 +98,6 @@ namespace UnityEngine
             {
                 EscenaPendiente = null;
                 foreach (GameObject o in objetos.ToList()) if (!o.persistente) o.Destruir();
-                corrutinas.RemoveAll(c => c.dueño.gameObject.destruido);
                 bajoRaton = señalado = null;
                 Escena = escena;
                 Debug.Log("Scene " + escena);
