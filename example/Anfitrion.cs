@@ -1,5 +1,5 @@
 // The host's part that Unity plays: two players' games side by side, each started at "Intro",
-// and typed commands turned into their input (see ../shared/DESIGN.md, "example/: scenes and commands").
+// and typed commands turned into their input (see README.md, "Start", for the commands).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -36,7 +36,7 @@ public class NetworkManager : MonoBehaviourPunCallbacks
     {
         Debug.Log("Tried to join a room and failed");
         // A null name lets the server generate a unique room name.
-        PhotonNetwork.CreateRoom(null, new RoomOptions { MaxPlayers = 2 });
+        PhotonNetwork.CreateRoom(null, new RoomOptions { MaxPlayers = 2, CustomRoomProperties = new ExitGames.Client.Photon.Hashtable { { "maxGoals", 3 }, { "maxTime", 5 } } });
     }
 
     public override void OnJoinedRoom()

@@ -92,5 +92,14 @@ public class LauncherTests
             Assert.True(w.Visible("ChapaJ1N4") && w.Visible("ChapaJ2N6"));
             w.Hacer(() => Assert.Single(GameObject.FindGameObjectsWithTag("Ball")));
         }
+
+        // The room carries the launcher's starting limits, 3 goals and 5 minutes: one goal does not end it.
+        a.Hacer("wait 2", "1 touch Ball_Real PorteriaJ2", "wait 2");
+        foreach (World w in new[] { a.J1, a.J2 })
+        {
+            Assert.Equal("1", w.Texto("player1ScoreText"));
+            Assert.False(w.Visible("rojoGanaImage") || w.Visible("azulPierdeImage"));
+        }
+        Assert.Equal("0:04", a.J1.Texto("timerText"));
     }
 }
