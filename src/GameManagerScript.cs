@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Photon.Pun;
 using Photon.Realtime;
@@ -85,6 +86,7 @@ public class GameManagerScript : MonoBehaviourPunCallbacks, IPunObservable
     private int player2Score = 0;
     private int maxGoles;
     private bool putGoles = false;
+    private bool partidaTerminada = false;
     public TurnManagerScript turnManager;
     private bool turnoPlayer1 = true;
     private bool chapasActivadas = false;
@@ -174,16 +176,20 @@ public class GameManagerScript : MonoBehaviourPunCallbacks, IPunObservable
     {
         ambosJugadoresConectadosActivarChapas();
         conseguirMaxGoals();
+    }
+
+    private void Update()
+    {
         pulsarEscParaSalir();
     }
     
     /// <summary>
-    /// Runs until maxGoles has been read once. The cast to int throws while the "maxGoals" property
-    /// is still absent, so the room must always set it.
+    /// Runs until maxGoles has been read once, waiting while the "maxGoals" property is still
+    /// absent.
     /// </summary>
     private void conseguirMaxGoals(){
 
-        if(putGoles==false){
+        if(putGoles==false && PhotonNetwork.CurrentRoom.CustomProperties["maxGoals"] != null){
             maxGoles = (int)PhotonNetwork.CurrentRoom.CustomProperties["maxGoals"];
             putGoles = true;
             Debug.Log("Valor goles que obtenemos en el juego (update) "+maxGoles);
@@ -226,8 +232,7 @@ public class GameManagerScript : MonoBehaviourPunCallbacks, IPunObservable
 
     private void pulsarEscParaSalir(){
         
-        // GetKeyDown is polled from FixedUpdate, which may run zero or several times per frame. A
-        // key press can therefore be missed.
+        // Polled from Update, once a frame, so no GetKeyDown is missed.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             PhotonNetwork.LeaveRoom();
@@ -374,10 +379,10 @@ public class GameManagerScript : MonoBehaviourPunCallbacks, IPunObservable
         desactivarAgentes();
 
         
-        GameObject[] listaChapasJ1 = GameObject.FindGameObjectsWithTag("chapaEquipo1");
-        // Positions are assigned by array index, so which piece lands on which spot follows the
-        // order FindGameObjectsWithTag returns. Index 0 always gets the goalkeeper spot. At least
-        // ten objects must carry the tag, otherwise indexing throws.
+        // Positions are assigned by array index. The tag search returns the pieces in no set order,
+        // so they are sorted by view id, which follows the spawn order in Awake: index 0 is the
+        // goalkeeper. At least ten objects must carry the tag, otherwise indexing throws.
+        GameObject[] listaChapasJ1 = GameObject.FindGameObjectsWithTag("chapaEquipo1").OrderBy(c => c.GetComponent<PhotonView>().ViewID).ToArray();
         listaChapasJ1[0].GetComponent<PhotonView>().transform.position = new Vector3(2f, 4f, -120.96f);
         listaChapasJ1[1].GetComponent<PhotonView>().transform.position = new Vector3(-34.9f, 2.8f, -66.5f);
         listaChapasJ1[2].GetComponent<PhotonView>().transform.position = new Vector3(-34.9f, 2.8f, -45.7f);
@@ -390,7 +395,7 @@ public class GameManagerScript : MonoBehaviourPunCallbacks, IPunObservable
         listaChapasJ1[9].GetComponent<PhotonView>().transform.position = new Vector3(35.6f, 2.8f, -21.6f);
 
 
-        GameObject[] listaChapasJ2 = GameObject.FindGameObjectsWithTag("chapaEquipo2");
+        GameObject[] listaChapasJ2 = GameObject.FindGameObjectsWithTag("chapaEquipo2").OrderBy(c => c.GetComponent<PhotonView>().ViewID).ToArray();
         listaChapasJ2[0].GetComponent<PhotonView>().transform.position = new Vector3(2f, 4f, 119.8f);
         listaChapasJ2[1].GetComponent<PhotonView>().transform.position = new Vector3(-34.9f, 2.8f, 18.4f);
         listaChapasJ2[2].GetComponent<PhotonView>().transform.position = new Vector3(-34.9f, 2.8f, 39.2f);
@@ -459,7 +464,7 @@ public class GameManagerScript : MonoBehaviourPunCallbacks, IPunObservable
         desactivarAgentes();
 
         
-        GameObject[] listaChapasJ1 = GameObject.FindGameObjectsWithTag("chapaEquipo1");
+        GameObject[] listaChapasJ1 = GameObject.FindGameObjectsWithTag("chapaEquipo1").OrderBy(c => c.GetComponent<PhotonView>().ViewID).ToArray();
         // This uses the same index-based placement as recolocateCups and needs at least ten pieces
         // per tag. It runs on every client through the RPC, so each client moves whatever copies
         // it holds locally.
@@ -475,7 +480,7 @@ public class GameManagerScript : MonoBehaviourPunCallbacks, IPunObservable
         listaChapasJ1[9].GetComponent<PhotonView>().transform.position = new Vector3(35.6f, 2.8f, -21.6f);
 
 
-        GameObject[] listaChapasJ2 = GameObject.FindGameObjectsWithTag("chapaEquipo2");
+        GameObject[] listaChapasJ2 = GameObject.FindGameObjectsWithTag("chapaEquipo2").OrderBy(c => c.GetComponent<PhotonView>().ViewID).ToArray();
 
         listaChapasJ2[0].GetComponent<PhotonView>().transform.position = new Vector3(2f, 4f, 119.8f);
         listaChapasJ2[1].GetComponent<PhotonView>().transform.position = new Vector3(-34.9f, 2.8f, 18.4f);
@@ -512,11 +517,12 @@ public class GameManagerScript : MonoBehaviourPunCallbacks, IPunObservable
 
         // Ends the match once either side reaches maxGoles; the second test is player2Score >=
         // maxGoles written as a negation. With maxGoles 3: a 3-1 score sends "player1", and a 2-3
-        // score sends "player2". Equal scores never reach this point, because only the scorer's
-        // count rises and the first side to reach the limit stops the check being passed again.
-        if(player1Score>=maxGoles || !(player2Score < maxGoles)){
-            // Ties at the limit cannot happen here, so the else branch covers every case where
-            // player 2 leads. calcularResultado is the only path that can send "empate".
+        // score sends "player2". Play goes on after that, so partidaTerminada keeps a later goal
+        // from sending a winner again.
+        if(!partidaTerminada && (player1Score>=maxGoles || !(player2Score < maxGoles))){
+            partidaTerminada = true;
+            // Only the scorer's count rises, so the side that first reaches the limit leads and
+            // ties cannot happen here. calcularResultado is the only path that can send "empate".
             if(player1Score>player2Score){
                 this.photonView.RPC("RPC_winner", RpcTarget.All, "player1");
             }else{

@@ -124,6 +124,7 @@ public class GameManagerScript_Real : MonoBehaviourPunCallbacks, IPunObservable
 
     private int maxGoles;
     private bool putGoles;
+    private bool partidaTerminada = false;
 
     [Header("Mensajes Finales")]
     [SerializeField]
@@ -214,23 +215,26 @@ public class GameManagerScript_Real : MonoBehaviourPunCallbacks, IPunObservable
     }
 
     /// <summary>
-    /// Runs the connection check, goal-limit retry and Escape check every physics step.
+    /// Runs the connection check and goal-limit retry every physics step.
     /// </summary>
     void FixedUpdate()
     {
         ambosJugadoresConectadosActivarChapas();
         conseguirMaxGoals();
+    }
+
+    void Update()
+    {
         pulsarEscParaSalir();
     }
 
     /// <summary>
-    /// Retries the goal-limit read until it succeeds once. The cast throws while the property is
-    /// still missing, so this assumes it arrives before the first FixedUpdate that finds putGoles
-    /// false.
+    /// Retries the goal-limit read until it succeeds once, waiting while the property is still
+    /// missing.
     /// </summary>
     private void conseguirMaxGoals()
     {
-        if (putGoles == false)
+        if (putGoles == false && PhotonNetwork.CurrentRoom.CustomProperties["maxGoals"] != null)
         {
             maxGoles = (int)PhotonNetwork.CurrentRoom.CustomProperties["maxGoals"];
             putGoles = true;
@@ -269,7 +273,8 @@ public class GameManagerScript_Real : MonoBehaviourPunCallbacks, IPunObservable
     }
 
     /// <summary>
-    /// Leaves the room and loads the menu on the frame Escape is pressed.
+    /// Leaves the room and loads the menu on the frame Escape is pressed; polled from Update, once a
+    /// frame, so no GetKeyDown is missed.
     /// </summary>
     private void pulsarEscParaSalir()
     {
@@ -509,9 +514,11 @@ public class GameManagerScript_Real : MonoBehaviourPunCallbacks, IPunObservable
         }
 
         // Win check runs after the increment; with maxGoles 3, a score of 3-1 ends the match. The
-        // reset RPC below is still sent after a win.
-        if (player1Score >= maxGoles || player2Score >= maxGoles)
-        {         
+        // reset RPC below is still sent after a win, and partidaTerminada keeps a later goal from
+        // sending a winner again.
+        if (!partidaTerminada && (player1Score >= maxGoles || player2Score >= maxGoles))
+        {
+            partidaTerminada = true;
             // Only one side scores per call, so a draw cannot happen here; the side that just
             // reached the limit is always ahead.
             if (player1Score > player2Score)

@@ -44,11 +44,11 @@ public class PongLaunchManager : MonoBehaviourPunCallbacks
         Debug.Log("Connecting to Photon Network");
 
         // An existing connection is dropped first so the game version below is applied on a fresh
-        // connection.
+        // connection, which OnDisconnected makes once the old one has closed.
         if (PhotonNetwork.IsConnected)
         {
+            connectionStatus.text = "Connecting...";
             PhotonNetwork.Disconnect();
-            ConnectToPhoton();
         }
         else
         {
@@ -88,6 +88,7 @@ public class PongLaunchManager : MonoBehaviourPunCallbacks
             Debug.Log("PhotonNetwork.IsConnected! | Trying to Create/Join Room " + roomName);
             // Try to join the designed room or create it
             RoomOptions roomOptions = new RoomOptions();
+            roomOptions.MaxPlayers = 2;
             roomOptions.CustomRoomProperties = new ExitGames.Client.Photon.Hashtable();
             // create a custom lobby type
             TypedLobby MiLobby = new TypedLobby(roomName, LobbyType.Default);
@@ -155,9 +156,14 @@ public class PongLaunchManager : MonoBehaviourPunCallbacks
     // if something goes wrong, return to starting screen
     public override void OnDisconnected(DisconnectCause cause)
     {
-        // Only reshows the launcher UI; no reconnect is attempted here.
+        // Reshows the launcher UI; only the launcher's own Disconnect in Start is followed by a
+        // new connection.
         launcherUI.SetActive(true);
         Debug.LogError("Disconnected. Please check your Internet connection.");
+        if (cause == DisconnectCause.DisconnectByClientLogic)
+        {
+            ConnectToPhoton();
+        }
     }
 
     // this is called after you successfully join a room

@@ -46,14 +46,14 @@ public class Target : MonoBehaviour
 
     /// <summary>
     /// Unity runs OnMouseDown as a coroutine when it returns IEnumerator. A right click during the
-    /// one-second wait is undone when the agent is re-enabled.
+    /// one-second wait leaves the agent off.
     /// </summary>
     IEnumerator OnMouseDown()
     {
         selected = true;
         renderer.material.color = Color.yellow;
         yield return new WaitForSeconds(1);
-        agent.enabled = true;
+        agent.enabled = selected;
         
     }
 

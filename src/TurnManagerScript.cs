@@ -24,6 +24,8 @@ public class TurnManagerScript : MonoBehaviourPunCallbacks
         }
         else
         {
+            // The master kicks first, so the other client starts without the turn.
+            turno = false;
             turnoText.text = "Kick";
         }
     }

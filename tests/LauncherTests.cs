@@ -40,6 +40,7 @@ public class LauncherTests
         a.Hacer("2 type playerNameField Luis", "2 click buttonJoinRoom", "wait 0.1");
         Assert.Equal("Joined. Get ready!", w2.Texto("playerStatus"));
         Assert.Equal("Luis entered", w1.Texto("playerStatus"));
+        w1.Hacer(() => Assert.Equal(2, PhotonNetwork.CurrentRoom.MaxPlayers));
 
         a.Hacer("1 slide maxGoalsSlider 2", "1 slide maxTimeSlider 1", "1 click buttonLoadArena", "wait 0.1");
         Assert.Equal("Estadio1Turnos", w1.Escena);

@@ -40,6 +40,11 @@ public class TurnosTests
         Assert.Equal("Kick", w1.Texto("turnoText"));
         Assert.Equal("Kick", w2.Texto("turnoText"));
 
+        // Player 2 does not hold the turn at kick-off: its highlighted piece hitting the ball passes nothing.
+        a.Hacer("2 left 3.1 18.4", "2 touch ChapaJ2N6 Ball", "wait 0.1");
+        Assert.Equal("Kick", w2.Texto("turnoText"));
+        Assert.Equal("Kick", w1.Texto("turnoText"));
+
         a.Hacer("1 touch ChapaJ1N4 Ball");
         Assert.Equal("Kick", w1.Texto("turnoText"));
 
