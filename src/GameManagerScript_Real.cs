@@ -255,7 +255,7 @@ public class GameManagerScript_Real : MonoBehaviourPunCallbacks, IPunObservable
         if (PhotonNetwork.CurrentRoom.PlayerCount <= 1)
         {
             // Sent every physics step while the master is alone in the room.
-            base.photonView.RPC("RPC_desactivarTargetIndicatorTodasChapasEquipo", RpcTarget.MasterClient, "chapaEquipo1");
+            this.photonView.RPC("RPC_desactivarTargetIndicatorTodasChapasEquipo", RpcTarget.MasterClient, "chapaEquipo1");
             chapasActivadas = false;
     
         }
@@ -264,7 +264,7 @@ public class GameManagerScript_Real : MonoBehaviourPunCallbacks, IPunObservable
         {
             if (!chapasActivadas)
             {
-                base.photonView.RPC("RPC_activarTargetIndicatorTodasChapas", RpcTarget.All);
+                this.photonView.RPC("RPC_activarTargetIndicatorTodasChapas", RpcTarget.All);
                 chapasActivadas = true;
                 firstPitido.Play();
 
@@ -523,17 +523,17 @@ public class GameManagerScript_Real : MonoBehaviourPunCallbacks, IPunObservable
             // reached the limit is always ahead.
             if (player1Score > player2Score)
             {       
-                base.photonView.RPC("RPC_winner", RpcTarget.All, "player1");              
+                this.photonView.RPC("RPC_winner", RpcTarget.All, "player1");              
             }
             else
             {
-                base.photonView.RPC("RPC_winner", RpcTarget.All, "player2");               
+                this.photonView.RPC("RPC_winner", RpcTarget.All, "player2");               
             }
 
         }
         
         controller.StartBallMovement();
-        base.photonView.RPC("RPC_Recolocate", RpcTarget.All);
+        this.photonView.RPC("RPC_Recolocate", RpcTarget.All);
 
     }
 
@@ -547,15 +547,15 @@ public class GameManagerScript_Real : MonoBehaviourPunCallbacks, IPunObservable
             return;
         if (player1Score == player2Score)
         {           
-            base.photonView.RPC("RPC_winner", RpcTarget.All, "empate");
+            this.photonView.RPC("RPC_winner", RpcTarget.All, "empate");
         }
         else if (player1Score > player2Score)
         {      
-            base.photonView.RPC("RPC_winner", RpcTarget.All, "player1");
+            this.photonView.RPC("RPC_winner", RpcTarget.All, "player1");
         }
         else
         {           
-            base.photonView.RPC("RPC_winner", RpcTarget.All, "player2");
+            this.photonView.RPC("RPC_winner", RpcTarget.All, "player2");
         }
     }
 

@@ -57,7 +57,7 @@ public class TurnManagerScript_Real : MonoBehaviourPunCallbacks
                 turnoText.text = turno.ToString();
                 turnoText.color = Color.red;
                 desactivarTargetIndicatorTodasChapasEquipo("chapaEquipo1");
-                base.photonView.RPC("TURNRPC_cambioDeTurno", RpcTarget.Others, true, "chapaEquipo2");
+                photonView.RPC("TURNRPC_cambioDeTurno", RpcTarget.Others, true, "chapaEquipo2");
             }
         }
         else
@@ -68,7 +68,7 @@ public class TurnManagerScript_Real : MonoBehaviourPunCallbacks
                 turnoText.text = turno.ToString();
                 turnoText.color = Color.red;
                 desactivarTargetIndicatorTodasChapasEquipo("chapaEquipo2");
-                base.photonView.RPC("TURNRPC_cambioDeTurno", RpcTarget.Others, true, "chapaEquipo1");
+                photonView.RPC("TURNRPC_cambioDeTurno", RpcTarget.Others, true, "chapaEquipo1");
             }
         }
     }
