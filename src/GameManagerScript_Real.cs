@@ -323,16 +323,16 @@ public class GameManagerScript_Real : MonoBehaviourPunCallbacks, IPunObservable
     [PunRPC]
     private void RPC_activarTargetIndicatorTodasChapas()
     {
-        GameObject[] chapasM1 = GameObject.FindGameObjectsWithTag("chapaEquipo1");
-        foreach (GameObject chapa in chapasM1)
+        GameObject[] chapasEquipo = GameObject.FindGameObjectsWithTag("chapaEquipo1");
+        foreach (GameObject chapa in chapasEquipo)
         {
             {
                 chapa.GetComponent<TargetIndicator>().enabled = true;
            }
         }
 
-        chapasM1 = GameObject.FindGameObjectsWithTag("chapaEquipo2");
-        foreach (GameObject chapa in chapasM1)
+        chapasEquipo = GameObject.FindGameObjectsWithTag("chapaEquipo2");
+        foreach (GameObject chapa in chapasEquipo)
         {
             {
                 chapa.GetComponent<TargetIndicator>().enabled = true;
@@ -347,14 +347,14 @@ public class GameManagerScript_Real : MonoBehaviourPunCallbacks, IPunObservable
     private void RPC_desactivarTargetIndicatorTodasChapas()
     {
         desactivarAgentes();
-        GameObject[] chapasM1 = GameObject.FindGameObjectsWithTag("chapaEquipo1");
-        foreach (GameObject chapa in chapasM1)
+        GameObject[] chapasEquipo = GameObject.FindGameObjectsWithTag("chapaEquipo1");
+        foreach (GameObject chapa in chapasEquipo)
         {
             chapa.GetComponent<TargetIndicator>().enabled = false;
         }
 
-       chapasM1 = GameObject.FindGameObjectsWithTag("chapaEquipo2");
-        foreach (GameObject chapa in chapasM1)
+       chapasEquipo = GameObject.FindGameObjectsWithTag("chapaEquipo2");
+        foreach (GameObject chapa in chapasEquipo)
         {
             chapa.GetComponent<TargetIndicator>().enabled = false;
         }
@@ -367,8 +367,8 @@ public class GameManagerScript_Real : MonoBehaviourPunCallbacks, IPunObservable
     private void RPC_desactivarTargetIndicatorTodasChapasEquipo(string tagChapas)
     {
         desactivarAgentes();
-        GameObject[] chapasM1 = GameObject.FindGameObjectsWithTag(tagChapas);
-        foreach (GameObject chapa in chapasM1)
+        GameObject[] chapasEquipo = GameObject.FindGameObjectsWithTag(tagChapas);
+        foreach (GameObject chapa in chapasEquipo)
         {
             chapa.GetComponent<TargetIndicator>().enabled = false;
         }
@@ -381,8 +381,8 @@ public class GameManagerScript_Real : MonoBehaviourPunCallbacks, IPunObservable
     /// </summary>
     public void desactivarAgentes()
     {
-        GameObject[] chapasM1 = GameObject.FindGameObjectsWithTag("chapaEquipo1");
-        foreach (GameObject chapa in chapasM1)
+        GameObject[] chapasEquipo = GameObject.FindGameObjectsWithTag("chapaEquipo1");
+        foreach (GameObject chapa in chapasEquipo)
         {
             if (chapa.GetComponent<TargetIndicator>() != null)
             {
@@ -399,8 +399,8 @@ public class GameManagerScript_Real : MonoBehaviourPunCallbacks, IPunObservable
                 
         }
 
-        chapasM1 = GameObject.FindGameObjectsWithTag("chapaEquipo2");
-        foreach (GameObject chapa in chapasM1)
+        chapasEquipo = GameObject.FindGameObjectsWithTag("chapaEquipo2");
+        foreach (GameObject chapa in chapasEquipo)
         {
             if (chapa.GetComponent<TargetIndicator>() != null)
             {

@@ -90,11 +90,11 @@ public class TurnManagerScript_Real : MonoBehaviourPunCallbacks
 
     private void activarTargetIndicatorTodasChapasEquipo(string tagChapasActivar)
     {
-        GameObject[] chapasM1 = GameObject.FindGameObjectsWithTag(tagChapasActivar);
+        GameObject[] chapasEquipo = GameObject.FindGameObjectsWithTag(tagChapasActivar);
         // FindGameObjectsWithTag returns an empty array, not null, when nothing matches.
-        if (chapasM1 != null)
+        if (chapasEquipo != null)
         {
-            foreach (GameObject chapa in chapasM1)
+            foreach (GameObject chapa in chapasEquipo)
             {
                 chapa.GetComponent<TargetIndicator>().enabled = true;
             }
@@ -104,10 +104,10 @@ public class TurnManagerScript_Real : MonoBehaviourPunCallbacks
     private void desactivarTargetIndicatorTodasChapasEquipo(string tagChapasDesactivar)
     {
         desactivarAgentes(tagChapasDesactivar);
-        GameObject[] chapasM1 = GameObject.FindGameObjectsWithTag(tagChapasDesactivar);
-        if (chapasM1 != null)
+        GameObject[] chapasEquipo = GameObject.FindGameObjectsWithTag(tagChapasDesactivar);
+        if (chapasEquipo != null)
         {
-            foreach (GameObject chapa in chapasM1)
+            foreach (GameObject chapa in chapasEquipo)
             {
                 chapa.GetComponent<TargetIndicator>().enabled = false;
             }
@@ -120,8 +120,8 @@ public class TurnManagerScript_Real : MonoBehaviourPunCallbacks
     /// </summary>
     public void desactivarAgentes(string chapaTag)
     {
-        GameObject[] chapasM1 = GameObject.FindGameObjectsWithTag(chapaTag);
-        foreach (GameObject chapa in chapasM1)
+        GameObject[] chapasEquipo = GameObject.FindGameObjectsWithTag(chapaTag);
+        foreach (GameObject chapa in chapasEquipo)
         {
             if (chapa.GetComponent<TargetIndicator>() != null)
             {
